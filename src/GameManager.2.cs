@@ -861,7 +861,7 @@ public partial class GameManager : MonoBehaviour
     {
         int maxNum = 1500;
 
-        BigInteger value = new BigInteger("0", 10);
+        BigInteger value = BigInteger.Parse("0");
 
         string outputString = string.Empty;
         outputString += value.ToString() + "\n ===コスト=== \n";
@@ -971,7 +971,7 @@ public partial class GameManager : MonoBehaviour
     /// Reloads the item levels of one list and refreshes its rows. scrollViewIndex 0 to 3 maps to
     /// datatype 1 to 4: the tap, auto, pickup and collection levels, with 1, 15, 12 and 12 items.
     /// </summary>
-    void UiItemScrollViewUpdate(int scrollViewIndex, bool addModeFlg, bool choiceItemEventFlg = false, int choiceItemType = 0, int choiceItemNum = 0)
+    void UiItemScrollViewUpdate(int scrollViewIndex, bool addModeFlg = false, bool choiceItemEventFlg = false, int choiceItemType = 0, int choiceItemNum = 0)
     {
         int datatype = scrollViewIndex + 1;
 

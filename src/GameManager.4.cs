@@ -225,6 +225,7 @@ public partial class GameManager : MonoBehaviour
                 if(skillCoolDownTime[i] >= skillCoolDownTimeLimit[i])
                 {
                     skillStatus[i] = 1;//使用可能状態
+                    StatusBallonAdd(i + 1, string.Empty, 1);
                 }
                 else
                 {

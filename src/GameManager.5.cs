@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Security.Cryptography;
-using Constant;
 using System.Numerics;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
@@ -56,10 +55,10 @@ public partial class GameManager : MonoBehaviour
         GameObject tmp;
         int tmpItemLv;
         int tmpItemLvLength;
-        BigInteger tmpItemCost = new BigInteger("0");
-        BigInteger tmpItemCost1 = new BigInteger("0");
-        BigInteger tmpItemCostCls10 = new BigInteger("0");
-        BigInteger tmpItemCostCls100 = new BigInteger("0");
+        BigInteger tmpItemCost = BigInteger.Parse("0");
+        BigInteger tmpItemCost1 = BigInteger.Parse("0");
+        BigInteger tmpItemCostCls10 = BigInteger.Parse("0");
+        BigInteger tmpItemCostCls100 = BigInteger.Parse("0");
         int levelupCnt = 1;
         // Any other type value falls back to a single step.
         if (type == 0)
@@ -307,13 +306,13 @@ public partial class GameManager : MonoBehaviour
         }
 
         // カウンタを加算する場合と、しない場合で分岐して計算
-        BigInteger plusPointBase = new BigInteger("1");
+        BigInteger plusPointBase = BigInteger.Parse("1");
         // The gains below are read from the level arrays before the commit further down writes
         // them, so plusTapPoint, plusAutoPoint and pickItemPlusPoint do not yet include a level
         // bought in this same call. plusPointBase starts at 1, so every total carries one base
         // point.
-        BigInteger nextPlusPointBase = new BigInteger("0");
-        BigInteger nextNextPlusPointBase = new BigInteger("0");
+        BigInteger nextPlusPointBase = BigInteger.Parse("0");
+        BigInteger nextNextPlusPointBase = BigInteger.Parse("0");
         if (itemType == 1)
         {
             // This loop runs once: it tests slot 0 but prices slot itemNum. Example: with a tap

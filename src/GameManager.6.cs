@@ -250,11 +250,11 @@ public partial class GameManager : MonoBehaviour {
             string heartPointStr = PlayerPrefs.GetString(Constant.PREF_NAME_HEART_POINT, heartPoint.ToString());
             // A missing key falls back to the in-memory value, so loading with no save keeps the
             // current points.
-            BigInteger test1 = new BigInteger(heartPointStr, 10);
+            BigInteger test1 = BigInteger.Parse(heartPointStr);
             heartPoint = test1;
 
             string diaPointStr = PlayerPrefs.GetString(Constant.PREF_NAME_DIA_POINT, diaPoint.ToString());
-            BigInteger test2 = new BigInteger(diaPointStr, 10);
+            BigInteger test2 = BigInteger.Parse(diaPointStr);
             diaPoint = test2;
 
             for (int i = 0; i < (int)Constant.SKILL_TYPE.max; i++) {
@@ -277,7 +277,7 @@ public partial class GameManager : MonoBehaviour {
                     }
 
                     // The sum starts at 1, so plusAutoPoint is 1 when no auto item has a level.
-                    BigInteger plusVal = new BigInteger("1", 10);
+                    BigInteger plusVal = BigInteger.Parse("1");
                     for (int j = 0; j < autoItemLv.Length; j++) {
 
                         if (autoItemLv[j] > 0) {
@@ -307,7 +307,7 @@ public partial class GameManager : MonoBehaviour {
             now = GameManager.TimeUtil.GetUnixTime(System.DateTime.Now); //今の時刻
             // Elapsed seconds since the last IntervalSave. This is negative when the clock was
             // moved back.
-            BigInteger between = new BigInteger((now - getSaveTimeStamp(Constant.PREF_NAME_PROGRESS_TIME)).ToString(), 10); //経過時間
+            BigInteger between = BigInteger.Parse((now - getSaveTimeStamp(Constant.PREF_NAME_PROGRESS_TIME)).ToString()); //経過時間
 
             // Elapsed time enters the charge divided by 1000, so 3600 s away adds 3.6. A negative
             // gap, or a gap above the limit, sets the charge to its limit.
@@ -706,8 +706,8 @@ public partial class GameManager : MonoBehaviour {
 
     string IntUnitization(string orgBitInt = "0") {
 
-        BigInteger chkNum = new BigInteger(orgBitInt, 10);
-        BigInteger chkInt = new BigInteger("1000", 10);
+        BigInteger chkNum = BigInteger.Parse(orgBitInt);
+        BigInteger chkInt = BigInteger.Parse("1000");
         int unitnum = 0;
         // Each pass adds one three-digit group. For example, "1234567" passes twice, leaving
         // unitnum 2 and chkInt 10^9. Values under 1000, zero and negatives never enter the loop.

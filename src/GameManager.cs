@@ -6,6 +6,260 @@ using System.Collections;
 public partial class GameManager : MonoBehaviour {
     // 各ワールド
     public GameObject secondIslandStageObj;
+    public GameObject thirdIslandStageObj;
+    public GameObject fourthIslandStageObj;
+    public GameObject mainStageObj;
+    public GameObject particleStageObj;
+
+    // シーンのオブジェクト（シーンが設定する）
+    public GameObject popupMenu;
+    public GameObject cam3D;
+    public GameObject camEvent3D;
+    public GameObject camera3dObservationObj;
+    public GameObject lSystemGenObj;
+    public GameObject googleVRObj;
+
+    // 2_Play の UI（NguiMenuSwitch で取得）
+    GameObject comboLabelObj;
+    GameObject heartPointParentObj;
+    GameObject MenusObj;
+    GameObject skillsMenuObj;
+    GameObject skillStatusObj;
+    GameObject BtnMenuAccordion;
+    GameObject tabsObj;
+    GameObject StatusUIParentObj;
+    GameObject BalloonParentObj;
+    GameObject DebugMenusObj;
+    UILabel comboLabel;
+    UILabel heartPointLabel;
+    UILabel diaPointLabel;
+    GameObject[] ScrollViewTypeObjs = new GameObject[4];
+
+    // ポイント
+    System.Numerics.BigInteger heartPoint;
+    System.Numerics.BigInteger diaPoint;
+    System.Numerics.BigInteger plusTapPoint = 1;
+    System.Numerics.BigInteger plusAutoPoint = 1;
+    System.Numerics.BigInteger pickItemPlusPoint = 1;
+    System.Numerics.BigInteger returnRewardHeartPoint;
+
+    // アイテムレベル
+    int[] tapItemLv = new int[1];
+    int[] autoItemLv = new int[15];
+    int[] pickupItemLv = new int[12];
+    int[] collectionItemLv = new int[12];
+
+    // バランス値
+    public float tapItemLvCoefficient = 30f;
+    public float costTapItemLvCoefficient = 3f;
+    public int[] autoItemLvCoefficient = { 3, 6, 9, 12, 15, 18, 21, 24, 27, 30, 33, 36, 39, 42, 45 };
+    public int[] costAutoItemLvCoefficient = { 3, 6, 9, 12, 15, 18, 21, 24, 27, 30, 33, 36, 39, 42, 45 };
+    public int[] pickupItemLvCoefficient = { 6, 12, 18, 24, 30, 36, 42, 48, 54, 60, 66, 72 };
+    public int[] costPickupItemLvCoefficient = { 6, 12, 18, 24, 30, 36, 42, 48, 54, 60, 66, 72 };
+    public int[] costCollectionItemLvCoefficient = { 0, 10, 20, 30, 40, 50, 60, 70, 80, 90, 100, 110 };
+    public float autoPointSpan = 1f;
+    public float[] skillCoolDownTimeLimit = { 30f, 60f, 90f };
+    public float[] skillFeverTimeLimit = { 10f, 30f, 10f };
+    public float skillChargeCoolDownTimeLimit = 300f;
+
+    // 状態
+    int[] skillStatus = new int[3];
+    float[] skillCoolDownTime = new float[3];
+    float[] skillFeverTime = new float[3];
+    float skillChargeCoolDownTime;
+    int skillChargeStatus;
+    int animalCnt;
+    long now;
+    long starttime;
+    long playDurationTime;
+    float leftTime;
+    float heartGenIntervalTime;
+    float autoPointTime;
+    float time1secDuration;
+    float skillAutoScreenTapTime;
+    float cameraAutoRotateTime;
+    float prevTime;
+    float onClickingTime;
+    int frameCount;
+    int rewardObjGenCnt;
+    int statusBalloonCnt;
+    int debugTypeCnt;
+    int renzokuLvUpCnt;
+    int lastItemType;
+    int lastItemNum;
+    string selectedMenu;
+    int selectTab = 1;
+    int gameMode;
+    int gameStatus;
+    int popupMode;
+    bool missionAlertFlg;
+    bool debugMenuShow;
+    int tutorialSelectPageNum;
+    int tutorialTapCount;
+    string tutorialLimitBtnName = "";
+
+    void Start()
+    {
+        now = TimeUtil.GetUnixTime(DateTime.Now);
+        starttime = now;
+        tutorialSelectPageNum = PlayerPrefs.GetInt(Constant.PREF_NAME_TUTORIAL_PAGE_NUM, 0);
+
+        InitDataGen();
+        EcoMode();
+        Sound.PlayBgm("bgm_main", true);
+
+        if (gameStatus == (int)Constant.GAME_MODE.TITLE_MODE || Application.loadedLevelName == "Title") {
+            NguiMenuSwitch("1_Top");
+        } else {
+            NguiMenuSwitch("2_Play");
+            initDataLoad();
+            playStartEffectEvent();
+
+            int playCount = PlayerPrefs.GetInt(Constant.PREF_NAME_PLAY_COUNT, 0) + 1;
+            PlayerPrefs.SetInt(Constant.PREF_NAME_PLAY_COUNT, playCount);
+            PlayerPrefs.Save();
+            // 5回目の起動でレビューのお願い
+            if (playCount == 5) {
+                ReviewPopup(true, 0);
+            }
+            if (tutorialSelectPageNum < 12) {
+                TutorialPopup(true, 0);
+            }
+        }
+    }
+
+    void Update()
+    {
+        if (selectedMenu != "2_Play") {
+            return;
+        }
+
+        // ボタンを押した直後は画面タップとして数えない
+        if (onClickingTime > 0) {
+            onClickingTime -= Time.unscaledDeltaTime;
+        } else if (!obj3DTouchPoint()) {
+            screenTouchPoint();
+        }
+
+        playingUpdate();
+        UiSkillStatusUpdate();
+
+        if (Input.GetKeyDown(KeyCode.Escape) && gameMode == 0 && popupMode == 0) {
+            Popups(true, 8, 1, LocalizationManager.Get("POPUP_QUIT_CONFIRM_MSG"));
+        }
+    }
+
+    IEnumerator UiItemUpdateCoroutine(GameObject grid, int itemType, int itemNum)
+    {
+        yield return null;
+        UiItemUpdate(grid.transform.Find("Item_" + itemNum).gameObject, itemType, itemNum);
+    }
+
+    IEnumerator AddUiItemUpdateCoroutine(GameObject grid, int itemType, int itemNum, int waitFrame = 2)
+    {
+        for (int i = 0; i < waitFrame; i++) {
+            yield return null;
+        }
+        UiItemUpdate(grid.transform.Find("Item_" + itemNum).gameObject, itemType, itemNum, 1);
+    }
+
+    /**
+     * チュートリアルを次へ進める（11以降で終了）
+     */
+    void TutorialEventCheck()
+    {
+        if (tutorialSelectPageNum >= 11) {
+            tutorialSelectPageNum = 20;
+            tutorialLimitBtnName = "";
+            TutorialPopup(false, 0);
+        } else {
+            tutorialSelectPageNum++;
+            TutorialPopup(true, 0);
+        }
+        PlayerPrefs.SetInt(Constant.PREF_NAME_TUTORIAL_PAGE_NUM, tutorialSelectPageNum);
+        PlayerPrefs.Save();
+    }
+
+    void TutorialPopup(bool active, int type)
+    {
+        GameObject popupObj = popupMenu.transform.Find("0_Common/Popup_Tutorial").gameObject;
+        popupObj.SetActive(active);
+        if (active) {
+            popupObj.transform.Find("Label_Body").GetComponent<UILabel>().text = LocalizationManager.Get("TUTORIAL_MES_" + tutorialSelectPageNum);
+            switch (tutorialSelectPageNum) {
+            case 3:
+            case 5:
+            case 7:
+            case 9:
+                tutorialLimitBtnName = "Btn_Growth_LvUp";
+                break;
+            case 4:
+                tutorialLimitBtnName = "BtnItemTab_2";
+                break;
+            case 6:
+                tutorialLimitBtnName = "BtnItemTab_4";
+                break;
+            case 8:
+                tutorialLimitBtnName = "BtnItemTab_3";
+                break;
+            case 10:
+                tutorialLimitBtnName = "BtnItemTab_1";
+                break;
+            case 11:
+                tutorialLimitBtnName = "Btn_Skill_0";
+                break;
+            default:
+                tutorialLimitBtnName = "";
+                break;
+            }
+            popupMode = 10;
+            if (tutorialSelectPageNum >= 3) {
+                Time.timeScale = 0;
+            }
+        } else {
+            popupMode = 0;
+        }
+    }
+
+    void ReviewPopup(bool active, int type)
+    {
+        popupMenu.transform.Find("0_Common/popup_review").gameObject.SetActive(active);
+    }
+
+    /**
+     * リワード動画（type 0: 放置報酬をもう一度, 1: スキルチャージ）
+     */
+    void videoRewardStart(int type)
+    {
+        if (GameSceneSingleton.Instance.madiationIsLoaded()) {
+            RewardedVideoAd.Show(watched => {
+                if (watched) {
+                    if (type == 0) {
+                        heartPoint += returnRewardHeartPoint;
+                        UiHeartPointUpdate();
+                    } else if (type == 1) {
+                        skillCharge();
+                    }
+                }
+                StartCoroutine(NendLoad());
+            });
+        }
+    }
+
+    IEnumerator changeCardBoard(bool vrFlg = false)
+    {
+        googleVRObj.SetActive(vrFlg);
+        cam3D.GetComponent<Camera>().enabled = !vrFlg;
+        popupMenu.SetActive(!vrFlg);
+        yield return null;
+    }
+
+    IEnumerator Share()
+    {
+        yield return new WaitForEndOfFrame();
+        ShareSheet.Share(LocalizationManager.Get("SHARE_MESSAGE"));
+    }
+
 
     /**
      * USERタグ送信
