@@ -113,6 +113,8 @@ public partial class GameManager : MonoBehaviour {
         } else {
             NguiMenuSwitch("2_Play");
             initDataLoad();
+            UiHeartPointUpdate();
+            UiDiaPointUpdate();
             playStartEffectEvent();
 
             int playCount = PlayerPrefs.GetInt(Constant.PREF_NAME_PLAY_COUNT, 0) + 1;

@@ -81,6 +81,8 @@ public class SaveData
         {
             manager.SaveDataToPlayerPrefs();
         }
+        // The settings popup paused time; the reloaded scene starts running, as Btn_Home does.
+        Time.timeScale = 1f;
         Application.LoadLevel("MainBonsai");
     }
 
