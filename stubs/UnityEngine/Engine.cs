@@ -43,6 +43,7 @@ namespace UnityEngine
             pendingLevel = null;
             Time.Reset();
             Input.Clear();
+            Application.quitRequested = false;
         }
 
         public static void LoadScene(string level)
