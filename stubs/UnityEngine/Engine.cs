@@ -35,24 +35,25 @@ namespace UnityEngine
         // Clears the scene and every timer: a new start of the player.
         public static void Reset()
         {
-            foreach (GameObject g in roots.ToArray()) DestroyNow(g);
-            roots.Clear();
-            routines.Clear();
-            invokes.Clear();
-            destroys.Clear();
+            ClearScene();
             pendingLevel = null;
             Time.Reset();
             Input.Clear();
             Application.quitRequested = false;
         }
 
-        public static void LoadScene(string level)
+        static void ClearScene()
         {
             foreach (GameObject g in roots.ToArray()) DestroyNow(g);
             roots.Clear();
             routines.Clear();
             invokes.Clear();
             destroys.Clear();
+        }
+
+        public static void LoadScene(string level)
+        {
+            ClearScene();
             Application.loadedLevelName = level;
             SceneBuilder?.Invoke(level);
         }
