@@ -6,8 +6,6 @@ using UnityStandardAssets.ImageEffects;
 // and wires the GameManager to them, as the scene and the inspector would.
 public static class MainBonsaiScene
 {
-    public const string GAME_SERVER_URL = "http://localhost:18080/";
-
     // A new start of the game with its saves in dataDir.
     public static void Boot(string dataDir)
     {
@@ -73,7 +71,7 @@ public static class MainBonsaiScene
     // The game server stand-in, unless something already listens there.
     public static GameServer StartGameServer(string dataDir)
     {
-        GameServer server = new GameServer(GAME_SERVER_URL, Path.Combine(dataDir, "server"));
+        GameServer server = new GameServer(Constant.API_BASE_URL, Path.Combine(dataDir, "server"));
         return server.Start() ? server : null;
     }
 

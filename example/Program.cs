@@ -21,7 +21,7 @@ public static class Program
         dataDir = Path.GetFullPath(dataDir);
 
         GameServer server = MainBonsaiScene.StartGameServer(dataDir);
-        Console.WriteLine(server != null ? "[server] game server on " + MainBonsaiScene.GAME_SERVER_URL : "[server] something already listens on " + MainBonsaiScene.GAME_SERVER_URL);
+        Console.WriteLine(server != null ? "[server] game server on " + Constant.API_BASE_URL : "[server] something already listens on " + Constant.API_BASE_URL);
         Console.WriteLine("[host] save folder " + dataDir);
         MainBonsaiScene.Boot(dataDir);
         Engine.Tick(FRAME);
