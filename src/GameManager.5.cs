@@ -724,8 +724,8 @@ public partial class GameManager : MonoBehaviour
                     break;
             }
             GameObject prefabInstance = NGUITools.AddChild(StatusUIParentObj, prefab);
-            // The queue number keeps the names of sibling balloons distinct.
-            prefabInstance.name = "BtnStatusBalloon_Id_" + type + "_Queue_" + statusBalloonCnt;
+            // Named by type, so that mode 1 finds and replaces the type's previous balloon.
+            prefabInstance.name = "BtnStatusBalloon_Id_" + type;
             prefabInstance.transform.Find("Label").gameObject.GetComponent<UILabel>().text = mesStr1;
             // Balloons stack 32 units lower per call, and statusBalloonCnt is never lowered here.
             // Example: the first sits at y 1114, the fourth at 1018.

@@ -230,6 +230,8 @@ public partial class GameManager : MonoBehaviour {
 
         }
 
+        // The daily counts live in SaveData only: keep them with the rest.
+        SaveData.Instance.Save();
         PlayerPrefs.Save();
     }
 
