@@ -83,7 +83,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
 
         public void Play() { Debug.Log("[sound] play " + clip.name + (loop ? " (loop)" : "")); }
         public void Stop() { if (clip) Debug.Log("[sound] stop " + clip.name); }
@@ -150,7 +149,6 @@ namespace UnityEngine
         }
 
         public void SetColor(string propertyName, Color color) { colors[propertyName] = color; }
-        public Color GetColor(string propertyName) { return colors.TryGetValue(propertyName, out Color c) ? c : Color.black; }
     }
 
     public static class RenderSettings

@@ -218,7 +218,6 @@ namespace UnityEngine
 
         public Quaternion localRotation { get { return Quaternion.Euler(localEulerAngles); } set { localEulerAngles = value.eulerAngles; } }
         public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-        public int childCount { get { return children.Count(c => c); } }
 
         public void LookAt(Transform target) { LookAt(target.position); }
 
