@@ -1,7 +1,6 @@
 // Stand-in for the NGUI interface kit: widgets, buttons, tweens, grids and scroll views, with only
 // the members the game calls. Nothing is drawn; labels keep their text for the host to show.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -61,16 +60,7 @@ public class EventDelegate
 
     public void Execute()
     {
-        if (!target) return;
-        MethodInfo m = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
-        try
-        {
-            m.Invoke(target, null);
-        }
-        catch (TargetInvocationException e)
-        {
-            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-        }
+        if (target) Engine.Call(target, methodName);
     }
 
     public static void Execute(List<EventDelegate> list)

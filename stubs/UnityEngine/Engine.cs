@@ -106,7 +106,8 @@ namespace UnityEngine
 
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
-        static void Call(MonoBehaviour target, string method)
+        // Runs a behaviour's method by name, as Unity's messages and NGUI's delegates do.
+        internal static void Call(MonoBehaviour target, string method)
         {
             var key = (target.GetType(), method);
             if (!methods.TryGetValue(key, out MethodInfo m))
