@@ -101,7 +101,8 @@ namespace UnityEngine
         {
             foreach (GameObject go in transform.SelfAndDescendants())
             {
-                if (go.activeInHierarchy && go.FindComponent<T>() != null) return go.FindComponent<T>();
+                T found = go.activeInHierarchy ? go.FindComponent<T>() : null;
+                if (found != null) return found;
             }
             return GetComponent<T>();
         }

@@ -131,7 +131,7 @@ namespace UnityEngine
             var r = new Routine { owner = owner };
             r.stack.Push(routine);
             // Unity runs a new coroutine at once, up to its first yield.
-            Step(r, false);
+            Step(r);
             if (r.stack.Count > 0) routines.Add(r);
             return new Coroutine();
         }
@@ -148,12 +148,12 @@ namespace UnityEngine
                 if ((r.waiting is WaitForEndOfFrame) != endOfFrame) continue;
                 if (!endOfFrame && r.frame == Time.frameCount) continue;
                 if (r.waiting is AsyncOperation op && !op.isDone) continue;
-                Step(r, endOfFrame);
+                Step(r);
                 if (r.stack.Count == 0) routines.Remove(r);
             }
         }
 
-        static void Step(Routine r, bool endOfFrame)
+        static void Step(Routine r)
         {
             r.waiting = null;
             r.frame = Time.frameCount;
