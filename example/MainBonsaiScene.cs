@@ -24,7 +24,21 @@ public static class MainBonsaiScene
         GameObject popupMenu = new GameObject("PopupMenu");
         Child(popupMenu, "0_Common");
         Child(popupMenu, "1_Top");
-        Child(popupMenu, "2_Play");
+        GameObject play = Child(popupMenu, "2_Play");
+        // Each row's x10 and x100 buttons, hidden until a run of level-ups shows them.
+        int[] rows = { 1, 15, 12, 12 };
+        for (int n = 1; n <= 4; n++)
+        {
+            for (int i = 0; i < rows[n - 1]; i++)
+            {
+                foreach (string menu in new[] { "UnLockMenu", "LockMenu" })
+                {
+                    GameObject panel = play.transform.Find("Menus/ScrollView_Type" + n + "/UIGrid/Item_" + i + "/" + menu).gameObject;
+                    Child(panel, "Btn_Growth_Jump10_LvUp").SetActive(false);
+                    Child(panel, "Btn_Growth_Jump100_LvUp").SetActive(false);
+                }
+            }
+        }
         Child(popupMenu, "Popup_Switch").SetActive(false);
 
         GameObject cam3D = new GameObject("Camera3D");

@@ -107,12 +107,18 @@ public class PlayJobTests
         using (var game = Returning(() => PlayerPrefs.SetString(Constant.PREF_NAME_HEART_POINT, "10000000")))
         {
             game.Frames(2);
+            string jump100 = Row(1, 0, "LockMenu/Btn_Growth_Jump100_LvUp");
+            Assert.False(game.Active(Row(1, 0, "LockMenu/Btn_Growth_Jump10_LvUp")));
+            Assert.Equal("hidden: " + jump100, MainBonsaiScene.Click(jump100));
             game.Click(Row(1, 0, "LockMenu/Btn_Growth_LvUp"));
+            Assert.False(game.Active(Row(1, 0, "UnLockMenu/Btn_Growth_Jump10_LvUp")));
+            Assert.False(game.Active(Row(1, 0, "UnLockMenu/Btn_Growth_Jump100_LvUp")));
             game.Click(Row(1, 0, "UnLockMenu/Btn_Growth_LvUp"));
             Assert.False(game.Active(Row(1, 0, "UnLockMenu/Btn_Growth_Jump10_LvUp")));
             game.Click(Row(1, 0, "UnLockMenu/Btn_Growth_LvUp"));
             Assert.Equal("Level 3", game.Text(Row(1, 0, "UnLockMenu/Label_Growth_1_Lv")));
             Assert.Equal(10000000 - 720, game.Hearts);
+            Assert.Equal("10.200 K", game.Text(Row(1, 0, "UnLockMenu/Btn_Growth_Jump10_LvUp/Label_BtnGrowthCost")));
 
             game.Click(Row(1, 0, "UnLockMenu/Btn_Growth_Jump10_LvUp"));
             Assert.Equal("Level 13", game.Text(Row(1, 0, "UnLockMenu/Label_Growth_1_Lv")));
