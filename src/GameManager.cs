@@ -125,6 +125,10 @@ public partial class GameManager : MonoBehaviour {
                 ReviewPopup(true, 0);
             }
             if (tutorialSelectPageNum < 12) {
+                // Pages 5, 7 and 9 need the tab that the page before opens; a start shows tab 1.
+                if (tutorialSelectPageNum == 5 || tutorialSelectPageNum == 7 || tutorialSelectPageNum == 9) {
+                    tutorialSelectPageNum--;
+                }
                 TutorialPopup(true, 0);
             }
         }

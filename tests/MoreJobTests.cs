@@ -189,7 +189,8 @@ public class MoreJobTests
         const string views = "PopupMenu/2_Play/Menus/ScrollView_Type";
         using (var game = new Game())
         {
-            Prefs(() => PlayerPrefs.SetInt(Constant.PREF_NAME_TUTORIAL_PAGE_NUM, 4));
+            // Left on page 5, whose tab a start doesn't show: it resumes on page 4, which opens it.
+            Prefs(() => PlayerPrefs.SetInt(Constant.PREF_NAME_TUTORIAL_PAGE_NUM, 5));
             game.Boot();
             Assert.Equal(LocalizationManager.Get("TUTORIAL_MES_4"), game.Text(Tutorial + "/Label_Body"));
             game.Click(Tutorial + "/Btn_MesNext");
@@ -198,7 +199,7 @@ public class MoreJobTests
             game.Click(tabs + "3");
             Assert.False(game.Active(views + "3"));
             Assert.True(game.Active(views + "1"));
-            Assert.Equal(4, PlayerPrefs.GetInt(Constant.PREF_NAME_TUTORIAL_PAGE_NUM));
+            Assert.Equal(4, game.Get<int>("tutorialSelectPageNum"));
 
             game.Click(tabs + "2");
             Assert.True(game.Active(views + "2"));
