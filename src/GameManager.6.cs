@@ -414,12 +414,15 @@ public partial class GameManager : MonoBehaviour {
 
         //日付変更確認 戻り値確認 日付が変更されているか。trueなら変更
         if (DateUpdate(true)) {
-            // DateUpdate(true) stores today's date, so missions and the login bonus reset once per
-            // calendar day. IntervalSave only checks the date and never stores it.
+            // DateUpdate(true) stores today's date, so missions, the login bonus and the daily
+            // counts reset once per calendar day. IntervalSave only checks the date and never stores it.
             for (int i = 0; i < (int)Constant.MISSION_TYPE.max; i++) {
                 SaveData.Instance.jsonUtility_DAILY_MISSION_STATUS[i] = (int)Constant.MISSION_STATUS.ENABLE;
             }
             SaveData.Instance.jsonUtility_DAILY_LOGIN_BONUS = (int)Constant.DAILY_LOGIN_BONUS.ACCESS;
+            SaveData.Instance.jsonUtility_DAILY_TAP_COUNT = 0;
+            SaveData.Instance.jsonUtility_DAILY_SKILL_USE_COUNT = 0;
+            SaveData.Instance.jsonUtility_DAILY_PLAY_TIME = "0";
             
         }
         

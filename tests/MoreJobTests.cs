@@ -27,6 +27,7 @@ public class MoreJobTests
         const string mission = "PopupMenu/Popup_Switch/MenuType_6/ScrollView_Mission_Daily/UIGrid/Mission_Daily_1/LockMenu/Btn_Mission_RewardGet";
         const string badge = Meters + "Btn_MissionBoard/BadgeObj";
         const string dia = Meters + "HeartPoint/DiaPoint/Label_DiaPoint";
+        const string taps = "PopupMenu/Popup_Switch/MenuType_6/ScrollView_Mission_Daily/UIGrid/Mission_Daily_2/LockMenu/Btn_Mission_RewardGet";
         using (var game = Game.Playing())
         {
             game.Seconds(1.1f);
@@ -45,11 +46,28 @@ public class MoreJobTests
             Assert.Equal("disabled: " + mission, MainBonsaiScene.Click(mission));
             Assert.Equal("20", game.Text(dia));
 
+            SaveData.Instance.jsonUtility_DAILY_TAP_COUNT = 2000;
+            SaveData.Instance.jsonUtility_DAILY_SKILL_USE_COUNT = 5;
+            SaveData.Instance.jsonUtility_DAILY_PLAY_TIME = "1815";
+            SaveData.Instance.Save();
             Prefs(() => PlayerPrefs.SetInt(Constant.PREF_NAME_DAILY_SAVE_DATE, 20000101));
             game.Boot();
             Assert.Equal(new int[5], SaveData.Instance.jsonUtility_DAILY_MISSION_STATUS);
+            Assert.Equal(0, SaveData.Instance.jsonUtility_DAILY_TAP_COUNT);
+            Assert.Equal(0, SaveData.Instance.jsonUtility_DAILY_SKILL_USE_COUNT);
+            Assert.Equal("0", SaveData.Instance.jsonUtility_DAILY_PLAY_TIME);
             game.Seconds(1.1f);
             Assert.True(game.Active(badge));
+
+            game.Click(Meters + "Btn_MissionBoard");
+            Assert.Equal("disabled: " + taps, MainBonsaiScene.Click(taps));
+            game.Click("PopupMenu/Popup_Switch/MenuType_6/Btn_PopupMenu_Close");
+            SaveData.Instance.jsonUtility_DAILY_TAP_COUNT = 1999;
+            game.Seconds(0.3f);
+            game.Tap();
+            game.Click(Meters + "Btn_MissionBoard");
+            game.Click(taps);
+            Assert.Equal(2, SaveData.Instance.jsonUtility_DAILY_MISSION_STATUS[1]);
         }
     }
 
