@@ -262,6 +262,16 @@ public class MoreJobTests
             Assert.NotNull(game.Find("LSystemGenObj/Leaf_0/ScissorsObj"));
             Assert.Null(game.Find("LSystemGenObj/Leaf_1/ScissorsObj"));
             Assert.True(game.Active("MainStage/Item_Obj_Animal_Sparrow(Clone)/Heart_Sphere(Clone)"));
+
+            // Past 30000 s of play one airship comes; touching it pays a diamond and removes it.
+            const string airship = "Item_Obj_LowPolyAirship(Clone)";
+            game.Set("starttime", Now() - 30001);
+            game.Seconds(2.1f);
+            Assert.Single(Engine.AllObjects(), o => o.name == airship);
+            game.Touch(airship);
+            Assert.Equal(1, game.Get<System.Numerics.BigInteger>("diaPoint"));
+            game.Seconds(1.1f);
+            Assert.Null(game.Find(airship));
         }
     }
 

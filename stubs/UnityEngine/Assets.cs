@@ -1,7 +1,8 @@
 // Stand-in for Unity's assets and rendering: Resources.Load, TextAsset, AudioClip, AudioSource,
 // Camera, Physics.Raycast, Material, RenderSettings, Animator, TextMesh. There is no renderer:
-// audio prints one line a clip. A prefab is a small JSON file at its Resources path giving its tag,
-// pose and component fields; any other path loads a blank placeholder object.
+// audio prints one line a clip, and a skybox that is set prints one line with its colours. A
+// prefab is a small JSON file at its Resources path giving its tag, pose and component fields; any
+// other path loads a blank placeholder object.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -149,11 +150,20 @@ namespace UnityEngine
         }
 
         public void SetColor(string propertyName, Color color) { colors[propertyName] = color; }
+
+        public override string ToString() { return string.Join(", ", colors.OrderBy(c => c.Key).Select(c => c.Key + " " + c.Value)); }
     }
 
     public static class RenderSettings
     {
-        public static Material skybox = new Material(null);
+        static Material sky = new Material(null);
+
+        // There is no sky to draw: setting one prints its colours.
+        public static Material skybox
+        {
+            get { return sky; }
+            set { sky = value; Debug.Log("[sky] " + value); }
+        }
         public static Color ambientSkyColor = Color.white;
     }
 
