@@ -415,7 +415,8 @@ public partial class GameManager : MonoBehaviour {
         //日付変更確認 戻り値確認 日付が変更されているか。trueなら変更
         if (DateUpdate(true)) {
             // DateUpdate(true) stores today's date, so missions, the login bonus and the daily
-            // counts reset once per calendar day. IntervalSave only checks the date and never stores it.
+            // counts reset once per calendar day. IntervalSave only checks the date and never
+            // stores it.
             for (int i = 0; i < (int)Constant.MISSION_TYPE.max; i++) {
                 SaveData.Instance.jsonUtility_DAILY_MISSION_STATUS[i] = (int)Constant.MISSION_STATUS.ENABLE;
             }
