@@ -96,6 +96,16 @@ public class Game : IDisposable
         return game;
     }
 
+    // A player past the tutorial who comes back to the saves that setup writes.
+    public static Game Returning(Action setup)
+    {
+        Game game = Playing();
+        setup();
+        PlayerPrefs.Save();
+        game.Boot();
+        return game;
+    }
+
     public void Dispose()
     {
         Engine.Reset();

@@ -237,17 +237,15 @@ public class MoreJobTests
     public void BonsaiGrowsWithTimeRanksUpMarksTheBiggestLeafAndAnimalsDropHearts()
     {
         const string rank = "PopupMenu/2_Play/Menus/ScrollView_Type1/UIGrid/Item_0/UnLockMenu/Label_Growth_Rank";
-        using (var game = Game.Playing())
+        using (var game = Game.Returning(() =>
         {
-            Prefs(() =>
-            {
-                PlayerPrefs.SetInt(Constant.PREF_NAME_ITEMS_TYPE_VAL + "1_0", 10);
-                PlayerPrefs.SetInt(Constant.PREF_NAME_ITEMS_TYPE_VAL + "3_0", 1);
-                PlayerPrefs.SetString(Constant.PREF_NAME_HEART_POINT, "1000000");
-                PlayerPrefs.SetString(Constant.PREF_NAME_PROGRESS_TIME, Now().ToString());
-                PlayerPrefs.SetString(Constant.PREF_NAME_GROWTH_POINT_TIME, (Now() - 4 * 3600).ToString());
-            });
-            game.Boot();
+            PlayerPrefs.SetInt(Constant.PREF_NAME_ITEMS_TYPE_VAL + "1_0", 10);
+            PlayerPrefs.SetInt(Constant.PREF_NAME_ITEMS_TYPE_VAL + "3_0", 1);
+            PlayerPrefs.SetString(Constant.PREF_NAME_HEART_POINT, "1000000");
+            PlayerPrefs.SetString(Constant.PREF_NAME_PROGRESS_TIME, Now().ToString());
+            PlayerPrefs.SetString(Constant.PREF_NAME_GROWTH_POINT_TIME, (Now() - 4 * 3600).ToString());
+        }))
+        {
             game.Frames(3);
             Assert.Equal(LocalizationManager.Get("BONSAI_GROWTH_RANK_NAME_0"), game.Text(rank));
             Assert.True(game.Active("LSystemGenObj/Leaf_3"));

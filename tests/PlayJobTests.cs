@@ -15,16 +15,6 @@ public class PlayJobTests
 
     static string Row(int tab, int n, string rest) { return "PopupMenu/2_Play/Menus/ScrollView_Type" + tab + "/UIGrid/Item_" + n + "/" + rest; }
 
-    // A player past the tutorial who comes back to the saves that setup writes.
-    static Game Returning(Action setup)
-    {
-        Game game = Game.Playing();
-        setup();
-        PlayerPrefs.Save();
-        game.Boot();
-        return game;
-    }
-
     static TouchObjParam Leaf(Game game, int i) { return game.Find("LSystemGenObj/Leaf_" + i).FindComponent<TouchObjParam>(); }
 
     static float SkillMeter(Game game, int i) { return game.Find(Skills + "Btn_Skill_" + i + "/Sprite_Meter").FindComponent<UISprite>().fillAmount; }
@@ -37,7 +27,7 @@ public class PlayJobTests
     [Fact]
     public void ReturningLaunchGoesStraightToPlayWithSavedPointsAndLevels()
     {
-        using (var game = Returning(() =>
+        using (var game = Game.Returning(() =>
         {
             PlayerPrefs.SetString(Constant.PREF_NAME_HEART_POINT, "12345");
             PlayerPrefs.SetInt(Item(1, 0), 7);
@@ -58,7 +48,7 @@ public class PlayJobTests
     [Fact]
     public void TapAddsTapPointsAndRainDoublesThem()
     {
-        using (var game = Returning(() => PlayerPrefs.SetInt(Item(1, 0), 20)))
+        using (var game = Game.Returning(() => PlayerPrefs.SetInt(Item(1, 0), 20)))
         {
             game.Frames(2);
             game.Tap();
@@ -74,7 +64,7 @@ public class PlayJobTests
     public void TouchingLeafHeartAndDiamond()
     {
         UnityEngine.Random.source = new System.Random(10);
-        using (var game = Returning(() =>
+        using (var game = Game.Returning(() =>
         {
             PlayerPrefs.SetInt(Item(1, 0), 100);
             PlayerPrefs.SetInt(Item(3, 0), 1);
@@ -104,7 +94,7 @@ public class PlayJobTests
     [Fact]
     public void BuyingItemLevelsSpendsHeartsOrShowsWhyNot()
     {
-        using (var game = Returning(() => PlayerPrefs.SetString(Constant.PREF_NAME_HEART_POINT, "10000000")))
+        using (var game = Game.Returning(() => PlayerPrefs.SetString(Constant.PREF_NAME_HEART_POINT, "10000000")))
         {
             game.Frames(2);
             string jump100 = Row(1, 0, "LockMenu/Btn_Growth_Jump100_LvUp");
@@ -168,7 +158,7 @@ public class PlayJobTests
     [Fact]
     public void FireflySkillGetsReadyAutoTapsAndEndsWhileLockedSkillsStayOff()
     {
-        using (var game = Returning(() =>
+        using (var game = Game.Returning(() =>
         {
             PlayerPrefs.SetFloat(Constant.PREF_NAME_SKILL_EACH_CHARGE_PROGRESS + "1_", 60f);
             PlayerPrefs.SetFloat(Constant.PREF_NAME_SKILL_EACH_CHARGE_PROGRESS + "2_", 90f);
@@ -202,7 +192,7 @@ public class PlayJobTests
     [Fact]
     public void RainAndLeafSkillsRunTheirTimeAndTheChargeRefillsThem()
     {
-        using (var game = Returning(() =>
+        using (var game = Game.Returning(() =>
         {
             PlayerPrefs.SetInt(Item(1, 0), 100);
             PlayerPrefs.SetInt(Constant.PREF_NAME_GROWTH_NUMBER_SEGMENT_ADD, 12);
@@ -240,7 +230,7 @@ public class PlayJobTests
     [Fact]
     public void AutoItemsEarnHeartsEachSecond()
     {
-        using (var game = Returning(() => PlayerPrefs.SetInt(Item(2, 0), 10)))
+        using (var game = Game.Returning(() => PlayerPrefs.SetInt(Item(2, 0), 10)))
         {
             game.Frames(2);
             Assert.Equal(0, game.Hearts);
@@ -255,7 +245,7 @@ public class PlayJobTests
     [Fact]
     public void ReturningStartPaysTheTimeAwayAndTheAdPaysItAgain()
     {
-        using (var game = Returning(() =>
+        using (var game = Game.Returning(() =>
         {
             PlayerPrefs.SetInt(Item(2, 0), 10);
             PlayerPrefs.SetString(Constant.PREF_NAME_PROGRESS_TIME, (GameManager.TimeUtil.GetUnixTime(DateTime.Now) - 100).ToString());
