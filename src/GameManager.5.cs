@@ -187,10 +187,10 @@ public partial class GameManager : MonoBehaviour
         }
 
 
-        // From here tmpItemLv is the stored level, unless this call commits a purchase (mode 2 and
-        // affordable), in which case it is the new level. tmpItemCost still holds the price of the
-        // requested step either way.
-        if (!levelupEnableFlg || addModeType <= 1)
+        // From here tmpItemLv is the stored level, unless this call commits a purchase (mode 2,
+        // affordable and not a cost refresh), in which case it is the new level. tmpItemCost still
+        // holds the price of the requested step either way.
+        if (!levelupEnableFlg || addModeType <= 1 || costUpdateFlg)
         {
             tmpItemLv -= levelupCnt;
         }

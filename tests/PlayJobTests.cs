@@ -120,12 +120,17 @@ public class PlayJobTests
             Assert.Equal(10000000 - 720 - 10200 - 5979976, game.Hearts);
             Assert.Equal("4.009 M", game.Text(HeartLabel));
 
+            // after a buy the gain shown is the next level's, as the list's own refresh shows it
+            game.Click("PopupMenu/2_Play/Menus/Tabs/BtnItemTab_3");
+            game.Click(Row(3, 0, "LockMenu/Btn_Growth_LvUp"));
+            Assert.Equal("+2", game.Text(Row(3, 0, "UnLockMenu/Btn_Growth_LvUp/Label_BtnGrowthPlusPoint")));
+
             game.Click("PopupMenu/2_Play/Menus/Tabs/BtnItemTab_2");
             game.Click(Row(2, 3, "LockMenu/Btn_Growth_LvUp"));
             Assert.True(game.Active(Popup + "MenuType_4"));
             Assert.Equal(LocalizationManager.Get("ITEM_CONDITION_NAME_2_4"), game.Text(Popup + "MenuType_4/Label_Body"));
             Assert.Equal(0, PlayerPrefs.GetInt(Item(2, 3)));
-            Assert.Equal(10000000 - 720 - 10200 - 5979976, game.Hearts);
+            Assert.Equal(10000000 - 720 - 10200 - 5979976 - 240, game.Hearts);
 
             game.Click(Popup + "MenuType_4/Btn_PopupMenu_Close");
             Assert.False(game.Active(Popup + "MenuType_4"));
