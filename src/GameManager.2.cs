@@ -290,16 +290,16 @@ public partial class GameManager : MonoBehaviour
             {
                 maxVal = obj.GetComponent<TouchObjParam>().objectVal;
                 maxBonsaiId = obj.GetComponent<TouchObjParam>().objectId;
+            }
 
-                if (obj.transform.Find("ScissorsObj"))
+            // Every old marker goes, not only those of a tree that led the search.
+            if (obj.transform.Find("ScissorsObj"))
+            {
+                GameObject destoryObj = obj.transform.Find("ScissorsObj").gameObject;
+                if (destoryObj)
                 {
-                    GameObject destoryObj = obj.transform.Find("ScissorsObj").gameObject;
-                    if (destoryObj)
-                    {
-                        GameObject.Destroy(destoryObj);
-                    }
+                    GameObject.Destroy(destoryObj);
                 }
-
             }
         }
 
@@ -566,7 +566,7 @@ public partial class GameManager : MonoBehaviour
 
                 Vector3 defaultScale = obj.transform.localScale;
 
-                iTween.ScaleTo(obj, iTween.Hash("x", defaultScale.x * 2, "y", defaultScale.y * 2, "z", defaultScale.z * 2, "easeType", "easeOutCric", "time", 5.0f));
+                iTween.ScaleTo(obj, iTween.Hash("x", defaultScale.x * 2, "y", defaultScale.y * 2, "z", defaultScale.z * 2, "easeType", "easeOutCirc", "time", 5.0f));
                 obj.GetComponent<TouchObjParam>().objectVal = toOutVal;
 
                 lSystemGenObj.GetComponent<LSystemsGen>().senteiEvent(obj.GetComponent<TouchObjParam>().objectId, toOutVal);
@@ -623,7 +623,7 @@ public partial class GameManager : MonoBehaviour
 
                                 Vector3 defaultScale = obj.transform.localScale;
                                 //テストタッチ後大きさ半分タッチオブジェクト挙動仕様
-                                iTween.ScaleTo(obj, iTween.Hash("x", defaultScale.x / 2, "y", defaultScale.y / 2, "z", defaultScale.z / 2, "easeType", "easeOutCric", "time", 0.5f));
+                                iTween.ScaleTo(obj, iTween.Hash("x", defaultScale.x / 2, "y", defaultScale.y / 2, "z", defaultScale.z / 2, "easeType", "easeOutCirc", "time", 0.5f));
 
 
 
@@ -717,6 +717,8 @@ public partial class GameManager : MonoBehaviour
                             float popOutTime = 0.5f;
 
                             iTween.ScaleTo(obj, iTween.Hash("x", 0.01f, "y", 0.01f, "z", 0.01f, "easeType", "easeOutCubic", "time", popOutTime));
+                            // Untagged, a second tap before the destroy pays nothing.
+                            obj.tag = "Untagged";
 
 
                             GameObject.Destroy(obj, 1.0f);
@@ -750,6 +752,8 @@ public partial class GameManager : MonoBehaviour
                             float popOutTime = 0.5f;
 
                             iTween.ScaleTo(obj, iTween.Hash("x", 0.01f, "y", 0.01f, "z", 0.01f, "easeType", "easeOutCubic", "time", popOutTime));
+                            // Untagged, a second tap before the destroy pays nothing.
+                            obj.tag = "Untagged";
 
                             GameObject.Destroy(obj, 1.0f);
 
@@ -906,6 +910,7 @@ public partial class GameManager : MonoBehaviour
 
 
         //コスト終わり
+        Debug.Log("output!!!!! \n" + outputString);
         outputString = string.Empty;
         outputString += value.ToString() + "\n ===効果=== \n";
         outputString += value.ToString() + "\n ===盆栽=== \n";
