@@ -279,11 +279,11 @@ public partial class GameManager : MonoBehaviour {
 
 					// This compares against the previous tap, so lastItemType and lastItemNum must
 					// be written only after it. Tapping another item, or the same item on another
-					// tab, resets the counter to 0.
+					// tab, resets the counter to 0. A single-level press was already counted above.
 					if (lastItemNum != itemNum || lastItemType != typeNum) {
 						renzokuLvUpCnt = 0;
 						itemCost10Cost100BtnUpdate ();
-					} else {
+					} else if (UIButton.current.name.IndexOf ("Btn_Growth_Jump") != -1) {
 						renzokuLvUpCnt++;
 					}
 
