@@ -358,7 +358,7 @@ public partial class GameManager : MonoBehaviour
                     string message = string.Empty;
                     if(i == 0)
                     {
-                        int leftSkillTime = (int)(skillCoolDownTimeLimit[i] - skillCoolDownTime[i]);
+                        int leftSkillTime = (int)(skillFeverTimeLimit[i] - skillFeverTime[i]);
                         message = string.Format(LocalizationManager.Get("STATUS_MES_EXEC_SKILL_1"), "10",leftSkillTime);
                     }
                     else if(i == 1)
