@@ -580,12 +580,11 @@ public partial class GameManager : MonoBehaviour {
         int retRank = 0;
         int val = lSystemGenObj.GetComponent<LSystemsGen>().numberSegmentsAdd;
 
-        // val 10 falls in RANK_1 because that branch takes 5 to 10 inclusive. RANK_2 covers 11 to
-        // 14.
+        // Each rank spans five segment counts, so val 10 starts RANK_2.
         if (val < 5) {
             retRank = (int)Constant.BONSAI_RANK.RANK_0;
 
-        } else if (val >= 5 && val <= 10) {
+        } else if (val >= 5 && val < 10) {
             retRank = (int)Constant.BONSAI_RANK.RANK_1;
 
         } else if (val >= 10 && val < 15) {
