@@ -280,6 +280,7 @@ public partial class GameManager : MonoBehaviour {
         request.downloadHandler = (DownloadHandler)new DownloadHandlerBuffer();
         request.SetRequestHeader("Content-Type", "application/json");
         yield return request.Send();
+        request.Dispose();
     }
 
     /**
@@ -306,6 +307,7 @@ public partial class GameManager : MonoBehaviour {
                 Popups(true, 5, 1, LocalizationManager.Get("POPUP_CLOUD_REQUEST_NG"));
             }
         }
+        request.Dispose();
     }
 
     /**
@@ -329,6 +331,7 @@ public partial class GameManager : MonoBehaviour {
         } else {
             Popups(true, 5, 1, LocalizationManager.Get("POPUP_CLOUD_REQUEST_NG"));
         }
+        request.Dispose();
     }
 
     /**

@@ -36,7 +36,7 @@ namespace UnityEngine.Networking
 
     public class DownloadHandlerBuffer : DownloadHandler { }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
         readonly string url;
@@ -77,6 +77,13 @@ namespace UnityEngine.Networking
                 responseCode = 0;
             }
             return new AsyncOperation { isDone = true };
+        }
+
+        // Lets go of the handlers and their buffers.
+        public void Dispose()
+        {
+            uploadHandler = null;
+            downloadHandler = null;
         }
     }
 }
