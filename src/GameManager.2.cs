@@ -44,6 +44,7 @@ public partial class GameManager : MonoBehaviour
     /// </summary>
     void DayAndNightEvent(int type = 0)
     {
+        Material oldSkybox = RenderSettings.skybox;
 
         if (type == 0)
         {
@@ -144,6 +145,13 @@ public partial class GameManager : MonoBehaviour
 
 
             RenderSettings.skybox = mt;
+        }
+
+        // The copy made by the last call is freed once replaced; the scene's own skybox never is.
+        if (RenderSettings.skybox != oldSkybox)
+        {
+            if (skyboxCopy) Destroy(skyboxCopy);
+            skyboxCopy = RenderSettings.skybox;
         }
     }
     /// <summary>

@@ -97,6 +97,7 @@ public partial class GameManager : MonoBehaviour {
     int tutorialSelectPageNum;
     int tutorialTapCount;
     string tutorialLimitBtnName = "";
+    Material skyboxCopy;
 
     void Start()
     {

@@ -195,7 +195,11 @@ namespace UnityEngine
                 c.gameObject.components.Remove(c);
                 return;
             }
-            var go = (GameObject)obj;
+            if (!(obj is GameObject go))
+            {
+                obj.destroyed = true;
+                return;
+            }
             foreach (GameObject g in go.transform.SelfAndDescendants().ToArray())
             {
                 foreach (Component comp in g.components) comp.destroyed = true;
