@@ -654,7 +654,7 @@ public partial class GameManager : MonoBehaviour
     //type:吹き出しの種類（文章データ）
     //num:文章内の値に差し込みする値
     //freeMessage:自由文章
-    private void BallonAdd(int type = 0, int num = 0, string freeMessage = "")
+    private void BalloonAdd(int type = 0, int num = 0, string freeMessage = "")
     {
 
         //吹き出しの種類
@@ -693,7 +693,7 @@ public partial class GameManager : MonoBehaviour
     //引数 
     //type:吹き出しの種類
     //freeMessage:自由文章
-    private void StatusBallonAdd(int type = 0, string freeMessage = "", int mode = 0)
+    private void StatusBalloonAdd(int type = 0, string freeMessage = "", int mode = 0)
     {
 
         // Without a parent nothing is shown and the counter does not advance.
@@ -799,8 +799,8 @@ public partial class GameManager : MonoBehaviour
                                         // 余興シーンでステータス移動ボタンを押した場合はResults画面に戻れないため選べないようにする
                                         GameObject amusementStatusBtn = o.Find("MenuType_" + (i) + "/SelectDialog/Btn_PopupMenuType_1_Right").gameObject;
                                         // The right button is enabled only while
-                                        // GameSceneSingleton reports madiationIsLoaded.
-                                        if (GameSceneSingleton.Instance.madiationIsLoaded())
+                                        // GameSceneSingleton reports mediationIsLoaded.
+                                        if (GameSceneSingleton.Instance.mediationIsLoaded())
                                         {
 
                                             amusementStatusBtn.GetComponent<UIButton>().isEnabled = true;
@@ -816,7 +816,7 @@ public partial class GameManager : MonoBehaviour
                                     {
                                         // 余興シーンでステータス移動ボタンを押した場合はResults画面に戻れないため選べないようにする
                                         GameObject amusementStatusBtn = o.Find("MenuType_" + (i) + "/SelectDialog/Btn_PopupMenuType_2_Right").gameObject;
-                                        if (GameSceneSingleton.Instance.madiationIsLoaded())
+                                        if (GameSceneSingleton.Instance.mediationIsLoaded())
                                         {
 
                                             amusementStatusBtn.GetComponent<UIButton>().isEnabled = true;

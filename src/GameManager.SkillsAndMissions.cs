@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public partial class GameManager : MonoBehaviour
 {
     //skillのアイコンの表示状態の更新
-    void UiSkllMenuUpdate()
+    void UiSkillMenuUpdate()
     {
         //スキルのステータス画面が表示されている時のみ実行するように修正
         if(selectTab == 1)
@@ -108,7 +108,7 @@ public partial class GameManager : MonoBehaviour
 
                 if (tutorialSelectPageNum >= 11) {//チュートリアル完了後
 
-                    BallonAdd (balloonType, balloonMessageType);
+                    BalloonAdd (balloonType, balloonMessageType);
 
                 }
             }
@@ -225,7 +225,7 @@ public partial class GameManager : MonoBehaviour
                 if(skillCoolDownTime[i] >= skillCoolDownTimeLimit[i])
                 {
                     skillStatus[i] = 1;//使用可能状態
-                    StatusBallonAdd(i + 1, string.Empty, 1);
+                    StatusBalloonAdd(i + 1, string.Empty, 1);
                 }
                 else
                 {
@@ -258,21 +258,21 @@ public partial class GameManager : MonoBehaviour
             {
                 skillChargeCoolDownTime = skillChargeCoolDownTimeLimit;
 
-                bool allExecSkilFlg = false;
-                if(tapItemLv[0] >= Constant.SKILL_LEAF_GROWTH_RELEASE_LV && skillStatus[2] == 0) allExecSkilFlg = true;
-                if(tapItemLv[0] >= Constant.SKILL_DOUBLE_RELEASE_LV && skillStatus[1] == 0) allExecSkilFlg = true;
-                if(skillStatus[0] == 0) allExecSkilFlg = true;
+                bool allExecSkillFlg = false;
+                if(tapItemLv[0] >= Constant.SKILL_LEAF_GROWTH_RELEASE_LV && skillStatus[2] == 0) allExecSkillFlg = true;
+                if(tapItemLv[0] >= Constant.SKILL_DOUBLE_RELEASE_LV && skillStatus[1] == 0) allExecSkillFlg = true;
+                if(skillStatus[0] == 0) allExecSkillFlg = true;
                 // The charge only becomes ready if some unlocked skill is waiting in status 0.
                 // Otherwise it stays at status 0 and is rechecked every frame, with the time held
                 // at the limit.
-                if(allExecSkilFlg) skillChargeStatus = 1;//ダイスがまわるイメージ
+                if(allExecSkillFlg) skillChargeStatus = 1;//ダイスがまわるイメージ
             }
             else
             {
                 skillChargeCoolDownTime += Time.deltaTime;
             }
         }
-        UiSkllMenuUpdate();
+        UiSkillMenuUpdate();
         //camera rotate
         if(gameMode == 1)//camera自動で回転させるのは「照覧モード」のみ
         {
@@ -579,47 +579,47 @@ public partial class GameManager : MonoBehaviour
                 switch(missionNum)
                 {
                     case 1:
-                        int iNum = SaveData.Instance.jsonUtility_DAILY_LOGIN_BONUS;
-                        if(iNum == 1)
+                        int loginBonus = SaveData.Instance.jsonUtility_DAILY_LOGIN_BONUS;
+                        if(loginBonus == 1)
                         {
                             showMission = 1;
                         }
                         break;
                     case 2://タップ2000回！
-                        int iNum2 = SaveData.Instance.jsonUtility_DAILY_TAP_COUNT;
-                        if(iNum2 >= 2000)
+                        int tapCount = SaveData.Instance.jsonUtility_DAILY_TAP_COUNT;
+                        if(tapCount >= 2000)
                         {
                             showMission = 1;
                         }
                         break;
                     case 3://スキル５回！
-                        int iNum3 = SaveData.Instance.jsonUtility_DAILY_SKILL_USE_COUNT;
-                        if(iNum3 >= 5)
+                        int skillUseCount = SaveData.Instance.jsonUtility_DAILY_SKILL_USE_COUNT;
+                        if(skillUseCount >= 5)
                         {
                             showMission = 1;
                         }
 
                         break;
                     case 4:
-                        long iNum4 =  long.Parse(SaveData.Instance.jsonUtility_DAILY_PLAY_TIME);
-                        if(iNum4 >= 1800)
+                        long playTime =  long.Parse(SaveData.Instance.jsonUtility_DAILY_PLAY_TIME);
+                        if(playTime >= 1800)
                         {
                             showMission = 1;
                         }
                         break;
 
                     case 5://自分以外に４つの達成
-                        int iNum5 = 0;
+                        int achievedCount = 0;
                         // Counts missions 1 to 4 whose stored status is reached (1) or claimed
                         // (2).
                         for(int countNum = 0; countNum <= 3; countNum++)
                         {
                             if(SaveData.Instance.jsonUtility_DAILY_MISSION_STATUS[countNum] > 0)
                             {
-                                iNum5++;
+                                achievedCount++;
                             }
                         }
-                        if(iNum5 >= 4)
+                        if(achievedCount >= 4)
                         {
                             showMission = 1;
                         }
@@ -659,48 +659,48 @@ public partial class GameManager : MonoBehaviour
                 
                 itemUpTypeNum = 0;
                 pickUpPoint = 20;
-                int iNum = SaveData.Instance.jsonUtility_DAILY_LOGIN_BONUS;
-                if(iNum == 1)
+                int loginBonus = SaveData.Instance.jsonUtility_DAILY_LOGIN_BONUS;
+                if(loginBonus == 1)
                 {
                     missionStatus = 1;
                 }
                 // A login bonus flag of 1 gives a full meter.
-                rate = iNum / 1f;
+                rate = loginBonus / 1f;
                 break;
             case 2://タップ2000回！
                
                 itemUpTypeNum = 0;
                 pickUpPoint = 20;
-                int iNum2 = SaveData.Instance.jsonUtility_DAILY_TAP_COUNT;
-                if(iNum2 >= 2000)
+                int tapCount = SaveData.Instance.jsonUtility_DAILY_TAP_COUNT;
+                if(tapCount >= 2000)
                 {
                     missionStatus = 1;
                 }
-                rate = iNum2 / 2000f;
+                rate = tapCount / 2000f;
 
                 break;
             case 3://スキル５回！
                 
                 itemUpTypeNum = 1;
                 pickUpPoint = 10;
-                int iNum3 = SaveData.Instance.jsonUtility_DAILY_SKILL_USE_COUNT;
-                if(iNum3 >= 5)
+                int skillUseCount = SaveData.Instance.jsonUtility_DAILY_SKILL_USE_COUNT;
+                if(skillUseCount >= 5)
                 {
                     missionStatus = 1;
                 }
-                rate = iNum3 / 5f;
+                rate = skillUseCount / 5f;
 
                 break;
             case 4:
                 
                 itemUpTypeNum = 0;
                 pickUpPoint = 20;
-                long iNum4 =  long.Parse(SaveData.Instance.jsonUtility_DAILY_PLAY_TIME);
-                if(iNum4 >= 1800)
+                long playTime =  long.Parse(SaveData.Instance.jsonUtility_DAILY_PLAY_TIME);
+                if(playTime >= 1800)
                 {
                     missionStatus = 1;
                 }
-                rate = iNum4 / 1800f;
+                rate = playTime / 1800f;
 
                 break;
 
@@ -708,19 +708,19 @@ public partial class GameManager : MonoBehaviour
                 
                 itemUpTypeNum = 0;
                 pickUpPoint = 80;
-                int iNum5 = 0;
+                int achievedCount = 0;
                 for(int i = 0; i <= 3; i++)
                 {
                     if(SaveData.Instance.jsonUtility_DAILY_MISSION_STATUS[i] > 0)
                     {
-                        iNum5++;
+                        achievedCount++;
                     }
                 }
-                if(iNum5 >= 4)
+                if(achievedCount >= 4)
                 {
                     missionStatus = 1;
                 }
-                rate = iNum5 / 4f;
+                rate = achievedCount / 4f;
 
 
                 break;
@@ -821,7 +821,7 @@ public partial class GameManager : MonoBehaviour
         bool buyHeartPointCondition = false;
         bool buyDiaPointCondition = false;
         bool buyChangeItemCondition = false;//あるアイテムを所持することで、購入が可能になるパターンのときに使う
-        int condeNum = 0;
+        int condNum = 0;
 
         if(heartPoint >= cost)
         {
@@ -986,22 +986,22 @@ public partial class GameManager : MonoBehaviour
         // is not covered never gets buyChangeItemCondition set, so it lands on 4 rather than 3.
         if(!buyChangeItemCondition && buyHeartPointCondition )//前提条件を満たしていない判定
         {
-            condeNum = 2;
+            condNum = 2;
         }
         else if(!buyHeartPointCondition && buyChangeItemCondition)
         {
-            condeNum = 3;
+            condNum = 3;
         }
         else if(!buyChangeItemCondition && !buyHeartPointCondition)
         {
-            condeNum = 4;
+            condNum = 4;
         }
         else if( buyDiaPointCondition)
         {
-            condeNum = 1;
+            condNum = 1;
         }
 
-        return condeNum;
+        return condNum;
     }
     void UiItemThumbChange(GameObject prefab, int ResourceItemType, int ResourceItemNum){
         //画像だけ更新させて

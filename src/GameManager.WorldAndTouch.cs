@@ -303,10 +303,10 @@ public partial class GameManager : MonoBehaviour
             // Every old marker goes, not only those of a tree that led the search.
             if (obj.transform.Find("ScissorsObj"))
             {
-                GameObject destoryObj = obj.transform.Find("ScissorsObj").gameObject;
-                if (destoryObj)
+                GameObject destroyObj = obj.transform.Find("ScissorsObj").gameObject;
+                if (destroyObj)
                 {
-                    GameObject.Destroy(destoryObj);
+                    GameObject.Destroy(destroyObj);
                 }
             }
         }
@@ -341,8 +341,8 @@ public partial class GameManager : MonoBehaviour
     void PickUpHeartGen()
     {
         int pickUpHeartCnt = 0;
-        GameObject[] destoryObjs = GameObject.FindGameObjectsWithTag("3DTouchObj");
-        foreach (GameObject obj in destoryObjs)
+        GameObject[] destroyObjs = GameObject.FindGameObjectsWithTag("3DTouchObj");
+        foreach (GameObject obj in destroyObjs)
         {
             if (obj && obj.GetComponent<TouchObjParam>())
             {
@@ -439,17 +439,17 @@ public partial class GameManager : MonoBehaviour
     void autoPoint() { 
         if(plusAutoPoint > 1)
         {
-            BigInteger convertVlaue = 0;
+            BigInteger convertValue = 0;
 
-            convertVlaue = plusAutoPoint;
+            convertValue = plusAutoPoint;
 
-            convertVlaue = plusAutoPoint * (animalCnt + 1 );
+            convertValue = plusAutoPoint * (animalCnt + 1 );
             if (skillStatus[1] == 2)
             {
 
-                convertVlaue *= 10;
+                convertValue *= 10;
             }
-            heartPoint += convertVlaue;
+            heartPoint += convertValue;
 
             UiHeartPointUpdate();
             if (gameMode == 0)
@@ -457,13 +457,13 @@ public partial class GameManager : MonoBehaviour
                 GameObject toGetPointPrefabs = (GameObject)Resources.Load("Prefabs/Effects/Navi/PlusText");
 
                 GameObject newToGetPointPrefabs = GameObject.Instantiate(toGetPointPrefabs, toGetPointPrefabs.transform.position, Quaternion.Euler(0, -180, 0));
-                newToGetPointPrefabs.GetComponent<TextMesh>().text = "+ " + IntUnitization(convertVlaue.ToString());
+                newToGetPointPrefabs.GetComponent<TextMesh>().text = "+ " + IntUnitization(convertValue.ToString());
                 newToGetPointPrefabs.GetComponent<TextMesh>().color = new Color(0.7590f, 0.957f, 0.508f,0.5f);
 
                 newToGetPointPrefabs.GetComponent<TextMesh>().fontSize = 40;
                 GameObject.Destroy(newToGetPointPrefabs, 3.0f);
 
-                UiPlusHeartPointUpdate(convertVlaue.ToString());
+                UiPlusHeartPointUpdate(convertValue.ToString());
             }
 
             
@@ -621,10 +621,10 @@ public partial class GameManager : MonoBehaviour
                                 Sound.PlaySe("se_sentei", -1, 0.7f);
                                 if (obj.transform.Find("ScissorsObj"))
                                 {
-                                    GameObject destoryObj = obj.transform.Find("ScissorsObj").gameObject;
-                                    if (destoryObj)
+                                    GameObject destroyObj = obj.transform.Find("ScissorsObj").gameObject;
+                                    if (destroyObj)
                                     {
-                                        GameObject.Destroy(destoryObj);
+                                        GameObject.Destroy(destroyObj);
                                     }
                                 }
 
@@ -690,30 +690,30 @@ public partial class GameManager : MonoBehaviour
                         {
                             Sound.PlaySe("se_dia_get_point", -1, 0.7f);
                             int itemLv = 1;
-                            BigInteger convertVlaue = 0;
+                            BigInteger convertValue = 0;
                             // itemLv is fixed at 1, so the reward is pickItemPlusPoint, or ten
                             // times that during rain.
-                            convertVlaue = pickItemPlusPoint * itemLv;
+                            convertValue = pickItemPlusPoint * itemLv;
                             
                             if (skillStatus[1] == 2)
                             {
 
-                                convertVlaue = pickItemPlusPoint * 10;
+                                convertValue = pickItemPlusPoint * 10;
                             }
                             else
                             {
 
-                                convertVlaue = pickItemPlusPoint;
+                                convertValue = pickItemPlusPoint;
 
                             }
-                            heartPoint += convertVlaue;
+                            heartPoint += convertValue;
 
                             UiHeartPointUpdate();
 
                             GameObject toGetPointPrefabs = (GameObject)Resources.Load("Prefabs/Effects/Navi/PlusText");
 
                             GameObject newToGetPointPrefabs = GameObject.Instantiate(toGetPointPrefabs, obj.transform.position, Quaternion.Euler(0, 0, 0));
-                            newToGetPointPrefabs.GetComponent<TextMesh>().text = "+ " + IntUnitization(convertVlaue.ToString());
+                            newToGetPointPrefabs.GetComponent<TextMesh>().text = "+ " + IntUnitization(convertValue.ToString());
                             newToGetPointPrefabs.GetComponent<TextMesh>().color = new Color(0.8590f, 0.157f, 0.608f,0.5f);
                             GameObject.Destroy(newToGetPointPrefabs, 3.0f);
 

@@ -238,7 +238,7 @@ public partial class GameManager : MonoBehaviour {
      */
     void videoRewardStart(int type)
     {
-        if (GameSceneSingleton.Instance.madiationIsLoaded()) {
+        if (GameSceneSingleton.Instance.mediationIsLoaded()) {
             RewardedVideoAd.Show(watched => {
                 if (watched) {
                     if (type == 0) {
@@ -391,7 +391,7 @@ public partial class GameManager : MonoBehaviour {
         // with the charge reset.
         skillChargeCoolDownTime = 0.0f;
         skillChargeStatus = 0;
-        UiSkllMenuUpdate();
+        UiSkillMenuUpdate();
     }
 
 

@@ -23,7 +23,7 @@ public class GameSceneSingleton
     }
 
     // Whether the ad network has a rewarded video ready.
-    public bool madiationIsLoaded()
+    public bool mediationIsLoaded()
     {
         return RewardedVideoAd.IsLoaded;
     }
