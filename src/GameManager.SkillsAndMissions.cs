@@ -13,7 +13,7 @@ public partial class GameManager : MonoBehaviour
         {
             if(skillsMenuObj)
             {
-                for(int i = 0; i < 3; i++)
+                for(int i = 0; i < (int)Constant.SKILL_TYPE.max; i++)
                 {
                     if(skillStatus[i] == 0)
                     {
@@ -197,7 +197,7 @@ public partial class GameManager : MonoBehaviour
 
         // Status 0 waits while the cooldown builds, 1 is ready until UiSkillUpdate activates it,
         // and 2 runs the fever timer and then returns to 0.
-        for(int i = 0; i < 3; i++)//skill使用
+        for(int i = 0; i < (int)Constant.SKILL_TYPE.max; i++)//skill使用
         {
             // The break ends the whole loop. A locked skill 2 is never advanced, and a locked
             // skill 1 also stops skill 2 from being processed or having its lock label touched
@@ -351,7 +351,7 @@ public partial class GameManager : MonoBehaviour
     void UiSkillStatusUpdate()
     {
         if (skillStatusObj) {
-            for(int i = 0; i < 3; i++)//ItemBalloonmenuを順番に更新していく
+            for(int i = 0; i < (int)Constant.SKILL_TYPE.max; i++)//ItemBalloonmenuを順番に更新していく
             {
                 if(skillStatus[i] == 2)
                 {
@@ -553,7 +553,7 @@ public partial class GameManager : MonoBehaviour
 
                     // Expects rows Mission_Daily_1 to Mission_Daily_5 under UIGrid; a missing row
                     // throws on .gameObject.
-                    for(int i = 1; i<=5; i++)
+                    for(int i = 1; i<=(int)Constant.MISSION_TYPE.max; i++)
                     {
                         GameObject ItemObj = grid.transform.Find("Mission_Daily_"+i).gameObject;
                         UiMissionUpdate(ItemObj,0,i);//ミッション名等
@@ -571,7 +571,7 @@ public partial class GameManager : MonoBehaviour
         {
             // Mission n is stored at DAILY_MISSION_STATUS[n-1]. A value of 2 means the reward was
             // claimed, so those missions are skipped.
-            for(int missionNum = 1; missionNum<=5; missionNum++)
+            for(int missionNum = 1; missionNum<=(int)Constant.MISSION_TYPE.max; missionNum++)
             {
                 int showMission = 0;
                 if(SaveData.Instance.jsonUtility_DAILY_MISSION_STATUS[missionNum-1] == 2) continue;

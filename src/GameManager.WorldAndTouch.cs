@@ -163,7 +163,7 @@ public partial class GameManager : MonoBehaviour
     {
         bool skillUseResult=false;
         
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < (int)Constant.SKILL_TYPE.max; i++)
         {
             if (i == 0)
             {

@@ -370,7 +370,7 @@ public partial class GameManager : MonoBehaviour {
     {
         // Exactly three skill slots are walked, so skillStatus, skillCoolDownTime,
         // skillCoolDownTimeLimit and skillFeverTime need at least three entries.
-        for (int i = 0; i < 3; i++) {
+        for (int i = 0; i < (int)Constant.SKILL_TYPE.max; i++) {
             // Only skills with status 0 are recharged. Skills in any other state keep their
             // current timers.
             if (skillStatus[i] == 0) {
