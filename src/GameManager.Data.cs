@@ -90,7 +90,7 @@ public partial class GameManager : MonoBehaviour {
 
             //Bonsai
             GameObject BonsaiInstance = (GameObject)Resources.Load("Prefabs/Bonsai/Gen/LSystemB"); // LSystemB
-            GameObject myStage = Instantiate(BonsaiInstance, BonsaiInstance.transform.position, Quaternion.identity) as GameObject;
+            GameObject myStage = Instantiate(BonsaiInstance, BonsaiInstance.transform.position, Quaternion.identity);
             myStage.name = "LSystemGenObj";
             var myStageData = myStage.GetComponent("LSystemsB") as LSystemsB;
             // Each array must hold at least 100 entries, and each array gets its own range.
@@ -612,7 +612,6 @@ public partial class GameManager : MonoBehaviour {
 
         //盆栽成長のために [単位時間値を算出した値で更新しない！！ * 誤差がなくなり累積が大きくなる！！]
         long between = now - getSaveTimeStamp(Constant.PREF_NAME_PLAY_START_TIME); //ゲームスタートから経過時間 statupTime < 現在時刻
-        int round = (int)(1L + (between / Constant.TIME_TO_GROWTH_POINT_UNIT)); //瞬間増加を防ぐため +1
 
         //初回起動時以外。。 * 起動指定の時刻秒読みから使った時間の加算された終了値
         if (getSaveTimeStamp(Constant.PREF_NAME_GROWTH_POINT_TIME) != 0) {

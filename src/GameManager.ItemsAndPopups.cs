@@ -322,14 +322,12 @@ public partial class GameManager : MonoBehaviour
             {
                 if (tapItemLv[i] > 0)
                 {
-                    BigInteger nptmp = MyMathCoefficient((int)tapItemLvCoefficient, tapItemLv[itemNum], 1);
-                    plusPointBase += nptmp;
+                    plusPointBase += MyMathCoefficient((int)tapItemLvCoefficient, tapItemLv[itemNum], 1);
                 }
             }
 
             nextPlusPointBase = plusPointBase;
-            BigInteger nnptmp = MyMathCoefficient((int)tapItemLvCoefficient, tapItemLv[itemNum] + 1, 1);
-            nextNextPlusPointBase = nnptmp + 1;
+            nextNextPlusPointBase = MyMathCoefficient((int)tapItemLvCoefficient, tapItemLv[itemNum] + 1, 1) + 1;
 
             plusTapPoint = nextPlusPointBase;
         }
@@ -341,14 +339,11 @@ public partial class GameManager : MonoBehaviour
             {
                 if (autoItemLv[i] > 0)
                 {
-                    BigInteger nptmp = MyMathCoefficient(autoItemLvCoefficient[i], autoItemLv[i], 1);
-                    plusPointBase += nptmp;
+                    plusPointBase += MyMathCoefficient(autoItemLvCoefficient[i], autoItemLv[i], 1);
                 }
             }
-            BigInteger nptmp1 = MyMathCoefficient(autoItemLvCoefficient[itemNum], autoItemLv[itemNum], 1);
-            nextPlusPointBase = nptmp1;
-            BigInteger nnptmp = MyMathCoefficient(autoItemLvCoefficient[itemNum], autoItemLv[itemNum] + 1, 1);
-            nextNextPlusPointBase = nnptmp;
+            nextPlusPointBase = MyMathCoefficient(autoItemLvCoefficient[itemNum], autoItemLv[itemNum], 1);
+            nextNextPlusPointBase = MyMathCoefficient(autoItemLvCoefficient[itemNum], autoItemLv[itemNum] + 1, 1);
 
             plusAutoPoint = plusPointBase;
         }
@@ -361,17 +356,14 @@ public partial class GameManager : MonoBehaviour
             {
                 if (pickupItemLv[i] > 0)
                 {
-                    BigInteger nptmp = MyMathCoefficient(pickupItemLvCoefficient[i], pickupItemLv[i], 1);
-                    plusPointBase += nptmp;
+                    plusPointBase += MyMathCoefficient(pickupItemLvCoefficient[i], pickupItemLv[i], 1);
                     animalCnt++;
                 }
             }
-            BigInteger nptmp1 = MyMathCoefficient(pickupItemLvCoefficient[itemNum], pickupItemLv[itemNum], 1);
-            nextPlusPointBase = nptmp1;
+            nextPlusPointBase = MyMathCoefficient(pickupItemLvCoefficient[itemNum], pickupItemLv[itemNum], 1);
             // The next gain here is priced from tmpItemLv, which is the new level after a
             // committed purchase and the stored level otherwise.
-            BigInteger nnptmp = MyMathCoefficient(pickupItemLvCoefficient[itemNum], tmpItemLv + 1, 1);
-            nextNextPlusPointBase = nnptmp;
+            nextNextPlusPointBase = MyMathCoefficient(pickupItemLvCoefficient[itemNum], tmpItemLv + 1, 1);
 
             pickItemPlusPoint = plusPointBase;
         }

@@ -17,7 +17,6 @@ public partial class GameManager : MonoBehaviour
                 {
                     if(skillStatus[i] == 0)
                     {
-                        int leftSkillTime = (int)(skillCoolDownTimeLimit[i] - skillCoolDownTime[i]);
                         // The waiting meter fills as the cooldown builds, e.g. 15 of 60 s gives
                         // 0.25.
                         float fillMeterVal = skillCoolDownTime[i] / skillCoolDownTimeLimit[i];
@@ -325,7 +324,7 @@ public partial class GameManager : MonoBehaviour
         else if(type == 3) prefabName = "Common/Particle_Mowato";
 
         GameObject prefab = (GameObject)Resources.Load("Prefabs/Effects/" + prefabName);
-        GameObject ins = (GameObject)Instantiate(prefab, trans.position, UnityEngine.Quaternion.Euler(0,0,0));
+        GameObject ins = Instantiate(prefab, trans.position, UnityEngine.Quaternion.Euler(0,0,0));
         // Both spawned objects are destroyed after 3 s, so callers do not need to clean them up.
         Destroy(ins, 3.0f);
 
@@ -339,11 +338,11 @@ public partial class GameManager : MonoBehaviour
         if(type != 2)
         {
             GameObject prefabCenter = (GameObject)Resources.Load("Prefabs/Effects/Common/Generate_ParticleSystem_Komorebi");
-            GameObject insCenter = (GameObject)Instantiate(prefabCenter, trans.position, prefabCenter.transform.rotation);
+            GameObject insCenter = Instantiate(prefabCenter, trans.position, prefabCenter.transform.rotation);
             Destroy(insCenter, 3.0f);
         }else{//skill2は細い光を出現
             GameObject prefabCenter = (GameObject)Resources.Load("Prefabs/Effects/Common/Generate_ParticleSystem_LineLight");
-            GameObject insCenter = (GameObject)Instantiate(prefabCenter, trans.position, prefabCenter.transform.rotation);
+            GameObject insCenter = Instantiate(prefabCenter, trans.position, prefabCenter.transform.rotation);
             Destroy(insCenter, 3.0f);
         }
     }

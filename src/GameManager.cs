@@ -277,8 +277,8 @@ public partial class GameManager : MonoBehaviour {
         // this coroutine.
         var request = new UnityWebRequest(url, "POST");
         byte[] bodyRaw = System.Text.Encoding.UTF8.GetBytes(bodyJsonString);
-        request.uploadHandler = (UploadHandler)new UploadHandlerRaw(bodyRaw);
-        request.downloadHandler = (DownloadHandler)new DownloadHandlerBuffer();
+        request.uploadHandler = new UploadHandlerRaw(bodyRaw);
+        request.downloadHandler = new DownloadHandlerBuffer();
         request.SetRequestHeader("Content-Type", "application/json");
         yield return request.Send();
         request.Dispose();
@@ -292,8 +292,8 @@ public partial class GameManager : MonoBehaviour {
         var request = new UnityWebRequest(url, "POST");
 
         byte[] bodyRaw = System.Text.Encoding.UTF8.GetBytes(bodyJsonString);
-        request.uploadHandler = (UploadHandler)new UploadHandlerRaw(bodyRaw);
-        request.downloadHandler = (DownloadHandler)new DownloadHandlerBuffer();
+        request.uploadHandler = new UploadHandlerRaw(bodyRaw);
+        request.downloadHandler = new DownloadHandlerBuffer();
         request.SetRequestHeader("Content-Type", "application/json");
 
         yield return request.Send();
@@ -319,7 +319,7 @@ public partial class GameManager : MonoBehaviour {
         // This request has no upload body. It is still sent as a POST with a JSON content type.
         var request = new UnityWebRequest(url, "POST");
 
-        request.downloadHandler = (DownloadHandler)new DownloadHandlerBuffer();
+        request.downloadHandler = new DownloadHandlerBuffer();
         request.SetRequestHeader("Content-Type", "application/json");
 
         yield return request.Send();
@@ -327,7 +327,6 @@ public partial class GameManager : MonoBehaviour {
         // the local save as it is.
         if (request.responseCode == 200) {
             string txt = request.downloadHandler.text;
-            byte[] result = request.downloadHandler.data;
             SaveData.Instance.ServerSaveLoad(txt);
         } else {
             Popups(true, 5, 1, LocalizationManager.Get("POPUP_CLOUD_REQUEST_NG"));
@@ -402,7 +401,7 @@ public partial class GameManager : MonoBehaviour {
     {
         // This is the time since play started, in whole TIME_TO_GROWTH_POINT_UNIT steps. Integer
         // division drops any partial step, so the age only goes up once a full unit has passed.
-        long nowDephTime = (now - (long)getSaveTimeStamp(Constant.PREF_NAME_PLAY_START_TIME)) / Constant.TIME_TO_GROWTH_POINT_UNIT;
+        long nowDephTime = (now - getSaveTimeStamp(Constant.PREF_NAME_PLAY_START_TIME)) / Constant.TIME_TO_GROWTH_POINT_UNIT;
 
         // Find returns null on a missing path, so a missing node throws here instead of skipping.
         GameObject playOpeningObj = popupMenu.gameObject.transform.Find("2_Play/Day_Opening").gameObject;
@@ -538,12 +537,12 @@ public partial class GameManager : MonoBehaviour {
                     GameObject resourceFile = (GameObject)Resources.Load("Prefabs/Bonsai/GenerateAutoObj/Item_Obj_Auto_Moon");
                     // The moon and Saturn are not parented to any island. They stay at the
                     // prefab's world pose and make no sound.
-                    GameObject genObj = Instantiate(resourceFile, resourceFile.transform.position, resourceFile.transform.rotation);
+                    Instantiate(resourceFile, resourceFile.transform.position, resourceFile.transform.rotation);
                 }
             } else if (itemNum == 13) {
                 if (autoItemLv[itemNum] == 1 || (addModeFlg && autoItemLv[itemNum] > 0)) {
                     GameObject resourceFile = (GameObject)Resources.Load("Prefabs/Bonsai/GenerateAutoObj/Item_Obj_Auto_Saturn");
-                    GameObject genObj = Instantiate(resourceFile, resourceFile.transform.position, resourceFile.transform.rotation);
+                    Instantiate(resourceFile, resourceFile.transform.position, resourceFile.transform.rotation);
                 }
             } else if (itemNum == 14) {
                 if (autoItemLv[itemNum] == 1 || (addModeFlg && autoItemLv[itemNum] > 0)) {
@@ -558,7 +557,6 @@ public partial class GameManager : MonoBehaviour {
             }
 
             // 切り株（オートオブジェクト）の拡大
-            bool growthFlg = false;
             // FindGameObjectsWithTag returns only active objects. Growth objects on an island that
             // is still hidden are not updated by this call.
             GameObject[] ObjList = GameObject.FindGameObjectsWithTag("GrowthAutoObj");
@@ -579,7 +577,6 @@ public partial class GameManager : MonoBehaviour {
                             // 1 sets the value at once, and any other type changes nothing.
                             if (targetObj.GetComponent<TouchObjParam>().objectId == 0)
                             {
-                                growthFlg = true;
                                 float growthSizeXZ = 0.5f;
                                 if (autoItemLv[objectId] <= 40) {
                                     // Uniform scale 0.5 + 0.01 per level, e.g. level 20 gives 0.7.
@@ -600,7 +597,6 @@ public partial class GameManager : MonoBehaviour {
                             }
                             else if (targetObj.GetComponent<TouchObjParam>().objectId == 1)
                             {
-                                growthFlg = true;
                                 float growthSizeXZ = 0.5f;
                                 if (autoItemLv[objectId] <= 19) {
                                     // Only Y is scaled: 0.5 + 0.025 per level, with level 19
@@ -620,7 +616,6 @@ public partial class GameManager : MonoBehaviour {
                             }
                             else if (targetObj.GetComponent<TouchObjParam>().objectId == 2)
                             {
-                                growthFlg = true;
                                 float growthSizeXZ = -11.37f;
                                 if (autoItemLv[objectId] <= 19) {
                                     // This grows by raising local Y rather than scaling: -11.37 +
@@ -640,7 +635,6 @@ public partial class GameManager : MonoBehaviour {
                             }
                             else if (targetObj.GetComponent<TouchObjParam>().objectId == 3)
                             {
-                                growthFlg = true;
                                 float growthSizeXZ = -8.08f;
                                 if (autoItemLv[objectId] <= 40) {
                                     // Local Y is -8.08 + 0.05 per level, e.g. level 40 gives
@@ -660,7 +654,6 @@ public partial class GameManager : MonoBehaviour {
                             }
                             else if (targetObj.GetComponent<TouchObjParam>().objectId == 4)
                             {
-                                growthFlg = true;
                                 if (autoItemLv[objectId] > 0)
                                 {
                                     Vector3 lwSc = targetObj.gameObject.transform.lossyScale;
@@ -685,7 +678,6 @@ public partial class GameManager : MonoBehaviour {
                             }
                             else if (targetObj.GetComponent<TouchObjParam>().objectId == 5)
                             {
-                                growthFlg = true;
                                 if (autoItemLv[objectId] > 0)
                                 {
                                     float growthSizeXZ = 0.1f;
@@ -708,7 +700,6 @@ public partial class GameManager : MonoBehaviour {
                             }
                             else if (targetObj.GetComponent<TouchObjParam>().objectId == 6)
                             {
-                                growthFlg = true;
                                 if (autoItemLv[objectId] > 0)
                                 {
                                     float growthSizeXZ = 1.0f;
@@ -731,7 +722,6 @@ public partial class GameManager : MonoBehaviour {
                             }
                             else if (targetObj.GetComponent<TouchObjParam>().objectId == 7)
                             {
-                                growthFlg = true;
                                 if (autoItemLv[objectId] > 0)
                                 {
                                     float growthSizeXZ = 1.0f;
@@ -752,10 +742,9 @@ public partial class GameManager : MonoBehaviour {
                             }
                             else if (targetObj.GetComponent<TouchObjParam>().objectId == 8)
                             {
-                                growthFlg = true;
                                 // Only the object with this exact name is moved. Other id-8
-                                // objects still set growthFlg but keep their position.
-                                if (autoItemLv[objectId] > 0 && (targetObj as UnityEngine.Object).name == "Item_Obj_Auto_Base_Yama")
+                                // objects keep their position.
+                                if (autoItemLv[objectId] > 0 && targetObj.name == "Item_Obj_Auto_Base_Yama")
                                 {
                                     float growthSizeXZ = 1.487427f;
                                     if (autoItemLv[objectId] <= 200) {
@@ -777,7 +766,6 @@ public partial class GameManager : MonoBehaviour {
                             }
                             else if (targetObj.GetComponent<TouchObjParam>().objectId == 9)
                             {
-                                growthFlg = true;
                                 if (autoItemLv[objectId] > 0)
                                 {
                                     float growthSizeXZ = 0.1f;
@@ -800,7 +788,6 @@ public partial class GameManager : MonoBehaviour {
                             }
                             else if (targetObj.GetComponent<TouchObjParam>().objectId == 10)
                             {
-                                growthFlg = true;
                                 // Ids 10 and 11 change only while the fourth island is active, so
                                 // they wait until that island has been revealed.
                                 if (autoItemLv[objectId] > 0 && fourthIslandStageObj.active == true)
@@ -827,7 +814,6 @@ public partial class GameManager : MonoBehaviour {
                             }
                             else if (targetObj.GetComponent<TouchObjParam>().objectId == 11)
                             {
-                                growthFlg = true;
                                 if (autoItemLv[objectId] > 0 && fourthIslandStageObj.active == true)
                                 {
                                     float growthSizeXZ = 0.5f;
@@ -852,7 +838,6 @@ public partial class GameManager : MonoBehaviour {
                             }
                             else if (targetObj.GetComponent<TouchObjParam>().objectId == 12)
                             {
-                                growthFlg = true;
                                 if (autoItemLv[objectId] > 0)
                                 {
                                     float growthSizeXZ = 1.3f;
@@ -877,7 +862,6 @@ public partial class GameManager : MonoBehaviour {
                             }
                             else if (targetObj.GetComponent<TouchObjParam>().objectId == 13)
                             {
-                                growthFlg = true;
                                 if (autoItemLv[objectId] > 0)
                                 {
                                     float growthSizeXZ = 2.0f;
@@ -902,7 +886,6 @@ public partial class GameManager : MonoBehaviour {
                             }
                             else if (targetObj.GetComponent<TouchObjParam>().objectId == 14)
                             {
-                                growthFlg = true;
                                 if (autoItemLv[objectId] > 0)
                                 {
                                     float growthSizeXZ = 0.85f;
