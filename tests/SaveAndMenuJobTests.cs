@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
 
-public class MoreJobTests
+public class SaveAndMenuJobTests
 {
     const string Meters = "PopupMenu/2_Play/Meters/";
     const string HeartLabel = Meters + "HeartPoint/Label_HeartPoint";
