@@ -252,12 +252,10 @@ public partial class GameManager : MonoBehaviour {
             string heartPointStr = PlayerPrefs.GetString(Constant.PREF_NAME_HEART_POINT, heartPoint.ToString());
             // A missing key falls back to the in-memory value, so loading with no save keeps the
             // current points.
-            BigInteger test1 = BigInteger.Parse(heartPointStr);
-            heartPoint = test1;
+            heartPoint = BigInteger.Parse(heartPointStr);
 
             string diaPointStr = PlayerPrefs.GetString(Constant.PREF_NAME_DIA_POINT, diaPoint.ToString());
-            BigInteger test2 = BigInteger.Parse(diaPointStr);
-            diaPoint = test2;
+            diaPoint = BigInteger.Parse(diaPointStr);
 
             for (int i = 0; i < (int)Constant.SKILL_TYPE.max; i++) {
                 skillCoolDownTime[i] = PlayerPrefs.GetFloat(Constant.PREF_NAME_SKILL_EACH_CHARGE_PROGRESS + i.ToString() + "_", 0f);
